@@ -40,5 +40,24 @@ namespace Tests {
             Assert.Equal(2 * rs, CAntenne.getRs());
             Assert.False(CAntenne.setZant(7.5, 11, 24, 2.5)); // 0.6 wavelengths is outside the formulas
         }
+
+        [Fact]
+        public void RejectsWireLongerThanTableWithMessageBox() {
+            string caption = null;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (sender, e) => {
+                if(Application.OpenForms.Count == 0) return;
+                Form box = Application.OpenForms[0];
+                caption = box.Text;
+                timer.Stop();
+                box.Close();
+            };
+            timer.Start();
+            bool ok = CAntenne.setZant(30, 10, 200, 50); // 20 wavelengths
+            timer.Dispose();
+            Assert.Equal("Fehler bei der Ermittlung der Fußpunktimpedanz des Dipols", caption);
+            Assert.False(ok);
+            Assert.True(CAntenne.setZant(30, 10, 40.5, 50)); // 4.05 wavelengths is still folded
+        }
     }
 }

@@ -109,7 +109,6 @@ namespace WindowsFormsApplication1 {
                     o1 = dip[j + 1, 2];
                     m = (o1 - u1) / dn;
                     xs = m * d + u1;
-                    vret = true;
                 } else {
                     vret = false;
                 }
