@@ -130,11 +130,12 @@ namespace Tests {
         [Fact]
         public void CableLossGrowsWithRootOfFrequency() {
             // 100 m of matched cable with 10 dB/100m at 0.01, four times that frequency doubles it.
-            Run(0.01, 3, Dev("RG", 1, 3, 0, 50), Dev("KK", 1, 2, 3, 50, 100, 0.66, 10), Dev("VZA", 2, 3, 0, 50, 0));
+            void cable(double f, double length) => Run(f, 3, Dev("RG", 1, 3, 0, 50), Dev("KK", 1, 2, 3, 50, length, 0.66, 10), Dev("VZA", 2, 3, 0, 50, 0));
+            cable(0.01, 100);
             Assert.Equal(-10.0, CBP.getVp(), 1);
-            Run(0.04, 3, Dev("RG", 1, 3, 0, 50), Dev("KK", 1, 2, 3, 50, 100, 0.66, 10), Dev("VZA", 2, 3, 0, 50, 0));
+            cable(0.04, 100);
             Assert.Equal(-20.0, CBP.getVp(), 1);
-            Run(0.04, 3, Dev("RG", 1, 3, 0, 50), Dev("KK", 1, 2, 3, 50, 0, 0.66, 10), Dev("VZA", 2, 3, 0, 50, 0));
+            cable(0.04, 0);
             Assert.Equal(0.0, CBP.getVp(), 4); // zero length is a through connection
         }
 

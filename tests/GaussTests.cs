@@ -1,4 +1,5 @@
 using Kabelrechner;
+using WindowsFormsApplication1;
 using Xunit;
 
 namespace Tests {
@@ -27,9 +28,8 @@ namespace Tests {
         public void QuarterWaveCableFromCKLMMatches() {
             // A lossless 100 Ω quarter-wave cable from CKLM (mS) turns 200 Ω into 50 Ω.
             CircuitTests.Run(0.01, 3, CircuitTests.Dev("VRG", 1, 3, 0), CircuitTests.Dev("KK", 1, 2, 3, 100, 7.5, 1, 0), CircuitTests.Dev("VZA", 2, 3, 0, 200, 0));
-            double[] bp = CGauss.getBP(50, 1e-6, 200, 1e-6, WindowsFormsApplication1.CKLM.getG11() / 1000, WindowsFormsApplication1.CKLM.getB11() / 1000,
-                WindowsFormsApplication1.CKLM.getG12() / 1000, WindowsFormsApplication1.CKLM.getB12() / 1000, WindowsFormsApplication1.CKLM.getG21() / 1000,
-                WindowsFormsApplication1.CKLM.getB21() / 1000, WindowsFormsApplication1.CKLM.getG22() / 1000, WindowsFormsApplication1.CKLM.getB22() / 1000);
+            double[] bp = CGauss.getBP(50, 1e-6, 200, 1e-6, CKLM.getG11() / 1000, CKLM.getB11() / 1000, CKLM.getG12() / 1000, CKLM.getB12() / 1000,
+                CKLM.getG21() / 1000, CKLM.getB21() / 1000, CKLM.getG22() / 1000, CKLM.getB22() / 1000);
             Assert.Equal(1.0, bp[0], 6);
             Assert.Equal(0.0, bp[1], 6);
         }
