@@ -30,13 +30,14 @@ namespace Example {
             double re = CBP.getRE(), xe = CBP.getXE();
             Console.WriteLine("Zin (series)   = " + CBP.getZs(re, xe, f * 1000));
             Console.WriteLine("Zin (parallel) = " + CBP.getZp(re, xe, f * 1000));
-            Console.WriteLine("RFE = " + CBP.getRF(CBP.getRFEre(), CBP.getRFEim()) + ", phase " + CBP.getPh(CBP.getRFEre(), CBP.getRFEim()));
+            double rfRe = CBP.getRFEre(), rfIm = CBP.getRFEim(), vuRe = CBP.getVuRe(), vuIm = CBP.getVuIm();
+            Console.WriteLine("RFE = " + CBP.getRF(rfRe, rfIm) + ", phase " + CBP.getPh(rfRe, rfIm));
             Console.WriteLine($"SWR = {CBP.getSWR():0.###}, return loss = {CBP.getRloss():0.##} dB");
-            Console.WriteLine($"Vu = ({CBP.getVuRe():0.####}, {CBP.getVuIm():0.####}), phase {CBP.getPhi(CBP.getVuRe(), CBP.getVuIm()):0.#}°");
+            Console.WriteLine($"Vu = ({vuRe:0.####}, {vuIm:0.####}), phase {CBP.getPhi(vuRe, vuIm):0.#}°");
             Console.WriteLine($"Vp = {CBP.getVp():0.##} dB, Pout/Pmax = {CBP.getVpp():0.####}, Pout = {CBP.getPout():0.##} W");
             Console.WriteLine($"U = {CBP.getU():0.##} V, U0 = {CBP.getU0():0.##} V");
 
-            // A 40 m dipole (type 10) at 7 MHz, wire of 2.5 mm².
+            // A 40 m dipole (type 10) at 7 MHz, qs = 2.5.
             bool ok = CAntenne.setZant(7, 10, 40, 2.5);
             Console.WriteLine($"Dipole: {ok}, Rs = {CAntenne.getRs():0.#} Ω, Xs = {CAntenne.getXs():0.#} Ω");
 
