@@ -132,11 +132,11 @@ namespace WindowsFormsApplication1 {
             return (z2 * d - z1 * z3) / z4;
         }
 
-        public static double getPhi(double re, double im) { //return in Grad; return -180 bis +180, (+)=180 wenn Im größer Null und = -180 wenn Im kleiner Null ist
+        public static double getPhi(double re, double im) { //return in Grad; return -180 bis +180, (+)=180 wenn Im größer oder gleich Null und = -180 wenn Im kleiner Null ist
             // Atan plus quadrant correction. When re is 0, im/re is ±infinity and the result is
             // ±90.
             double cc = Math.Atan(im / re) * 180.0 / Math.PI;
-            if((re < 0) & (im > 0)) cc += 180.0;
+            if((re < 0) & (im >= 0)) cc += 180.0;
             if((re < 0) & (im < 0)) cc -= 180.0;
             return cc;
         }
@@ -213,7 +213,7 @@ namespace WindowsFormsApplication1 {
 
         public static string getPh(double re, double im) {
             double cc = Math.Atan(im / re) * 180.0 / Math.PI;
-            if((re < 0) & (im > 0)) cc += 180.0;
+            if((re < 0) & (im >= 0)) cc += 180.0;
             if((re < 0) & (im < 0)) cc -= 180.0;
             return cc.ToString("0.###") + " Grad";
         }
