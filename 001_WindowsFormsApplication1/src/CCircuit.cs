@@ -12,15 +12,15 @@ namespace WindowsFormsApplication1 {
         private string _FM;
 
 
-        private string nm;
-        private bool ro;
-        private int xu;
-        private int xo;
-        private string kn;
-        private string re;
-        private string xe;
-        private string xa;
-        private string cm;
+        private string _name;
+        private bool _readOnly;
+        private int _xu;
+        private int _xo;
+        private string _kn;
+        private string _re;
+        private string _xe;
+        private string _xa;
+        private string _comment;
 
         public CCircuit() {
             _devices = new List<CDevice>();
@@ -35,13 +35,13 @@ namespace WindowsFormsApplication1 {
             set => _devices = value;
         }
         public string Name { 
-            get=>nm;
-            set=>nm = value;
+            get=>_name;
+            set=>_name = value;
         }
 
         public bool ReadOnly { 
-            get=>ro;
-            set=>ro = value;
+            get=>_readOnly;
+            set=>_readOnly = value;
         }
         public string F1 {
             get => _F1;
@@ -56,34 +56,34 @@ namespace WindowsFormsApplication1 {
             set => _FM = value;
         }
         public int Xu {
-            get => xu;
-            set => xu = value;
+            get => _xu;
+            set => _xu = value;
         }
         public int Xo {
-            get => xo;
-            set => xo = value;
+            get => _xo;
+            set => _xo = value;
         }
         public string KN {
-            get => kn;
-            set => kn = value;
+            get => _kn;
+            set => _kn = value;
         }
         public string RE
         {
-            get => re;
-            set => re = value;
+            get => _re;
+            set => _re = value;
         }
         public string XE { 
-            get => xe; 
-            set => xe = value; 
+            get => _xe; 
+            set => _xe = value; 
         }
         public string XA { 
-            get => xa; 
-            set => xa = value; 
+            get => _xa; 
+            set => _xa = value; 
         }
         public string Comment
         {
-            get => cm;
-            set => cm = value;
+            get => _comment;
+            set => _comment = value;
         }
     }
 }

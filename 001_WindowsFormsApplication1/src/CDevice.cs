@@ -5,35 +5,35 @@ namespace WindowsFormsApplication1 {
     /// </summary>
     public class CDevice {
         private IList<CParameter> _parameters;
-        private string ty;
-        private int k1;
-        private int k2;
-        private int k3;
-        private int k4;
+        private string _typ;
+        private int _j;
+        private int _k;
+        private int _l;
+        private int _m;
         public CDevice() {
             _parameters = new List<CParameter>();
         }
 
         public string Typ { 
-            get => ty;
-            set => ty = value;
+            get => _typ;
+            set => _typ = value;
         }
 
         public int J { 
-            get => k1;
-            set => k1 = value;
+            get => _j;
+            set => _j = value;
         }
         public int K { 
-            get => k2;
-            set => k2 = value;
+            get => _k;
+            set => _k = value;
         }
         public int L { 
-            get => k3;
-            set => k3 = value;
+            get => _l;
+            set => _l = value;
         }
         public int M { 
-            get => k4;
-            set => k4 = value;
+            get => _m;
+            set => _m = value;
         }
         public IList<CParameter> Parameters {
             get => _parameters;

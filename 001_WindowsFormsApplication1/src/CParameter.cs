@@ -6,22 +6,22 @@ namespace WindowsFormsApplication1
     /// </summary>
     public class CParameter 
     {
-        private string na;
-        private double va;
-        private string cm;
+        private string _name;
+        private double _value;
+        private string _comment;
         public string PName
         {
-            get => na;
-            set => na = value;
+            get => _name;
+            set => _name = value;
         }
         public double PValue { 
-            get=>va; 
-            set=>va = value; 
+            get=>_value; 
+            set=>_value = value; 
         }
         public string Comment
         {
-            get => cm;
-            set => cm = value;
+            get => _comment;
+            set => _comment = value;
         }
 
         public CParameter()
