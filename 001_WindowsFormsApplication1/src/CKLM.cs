@@ -188,8 +188,8 @@ namespace WindowsFormsApplication1
             else
             {  
                 // Scales attenuation by sqrt(ω/ω at 0.01), the skin-effect growth with frequency.
-                double z0 = 2.0 * Math.PI * 0.01; 
-                a *= Math.Sqrt(F / z0); 
+                double w0 = 2.0 * Math.PI * 0.01; 
+                a *= Math.Sqrt(F / w0); 
                 double alpha = l * a * 0.115; 
                 double beta = 1000.0 * F * l / 300.0 / k; 
                 double e2 = Math.Exp(alpha);
@@ -215,12 +215,12 @@ namespace WindowsFormsApplication1
 
         public static void fillKLM()
         {
-            double c, r, w1, w2, k, l, lk, a;
+            double c, r, w1, w2, k, z, lk, a;
             // The matrix is cleared first, because every device adds to it.
             clearKLM();
             foreach (CDevice device in circ.Devices)
             {
-                switch (device.Typ) //not renamed Typ to Type!
+                switch (device.Typ)
                 {
                     case "R":
                         w2 = device.Parameters[0].PValue;
@@ -242,7 +242,7 @@ namespace WindowsFormsApplication1
                         addG2(device.J, device.K);
                         break;
                     case "L":
-                        w1 = 1.0 * (device.Parameters[0].PValue) * F;
+                        w1 = device.Parameters[0].PValue * F;
                         r = device.Parameters[1].PValue;
                         w2 = w1 / r;
                         k = w2 * w2 + w1 * w1;
@@ -252,12 +252,12 @@ namespace WindowsFormsApplication1
                         addG2(device.J, device.K);
                         break;
                     case "KK": //simulate Cable (Koax-Kabel)
-                        l = device.Parameters[0].PValue;
+                        z = device.Parameters[0].PValue;
                         r = device.Parameters[1].PValue;
                         lk = device.Parameters[2].PValue;
                         a = device.Parameters[3].PValue / 100.0;
                         // Arguments go in as impedance, length, velocity factor, then loss.
-                        calcKabel(l, r, lk, a); 
+                        calcKabel(z, r, lk, a); 
                         addG3(device.J, device.K, device.L);
                         addB3(device.J, device.K, device.L);
                         break;
